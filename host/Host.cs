@@ -7,10 +7,10 @@ using UnityEngine.UI;
 /// <summary>The host's commands, as the player's touches, keys and the physics engine deliver them.</summary>
 public static class Host
 {
-    /// <summary>Opens the prefs (a file, or memory when null), registers the scenes and loads MainMenu.</summary>
+    /// <summary>Opens the prefs file (none: those in memory stay), registers the scenes and loads MainMenu.</summary>
     public static void Start(string prefsFile)
     {
-        ObscuredPrefs.Open(prefsFile);
+        if (prefsFile != null) ObscuredPrefs.Open(prefsFile);
         Engine.scenes.Clear();
         Engine.scenes.Add(("MainMenu", Scenes.MainMenu));
         Engine.scenes.Add(("GamePlay", Scenes.GamePlay));

@@ -105,7 +105,7 @@ public class BillingManager : MonoBehaviour {
 			AddCoins(6000);
 			break;
 		case BillingManager.ITEM_4:
-			AddCoins(1000);
+			AddCoins(10000);
 			break;
 		case BillingManager.ITEM_5:
 			AddCoins(25000);

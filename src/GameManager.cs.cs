@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour
     public Transform player;
 
     [HideInInspector]
-    public int currentScene = 5;
+    public int currentScene = 3;
     private int nextScene;
 
     public GameObject UFO;
@@ -104,7 +104,7 @@ public class GameManager : MonoBehaviour
         AndroidAdMobController.instance.Init(ADS_BANNER);
         AndroidAdMobController.instance.SetInterstisialsUnitID(ADS_INTERSTITIAL);
         AndroidAdMobController.instance.OnInterstitialLoaded += OnInterstisialsLoaded;
-        AndroidAdMobController.instance.OnInterstitialOpened += OnInterstisialsClosed;
+        AndroidAdMobController.instance.OnInterstitialClosed += OnInterstisialsClosed;
     }
 
     // Use this for initialization

@@ -2,8 +2,7 @@ using UnityEngine;
 
 
 /// <summary>
-/// Builds a plus button on the native plugin, but CreateGooglePlusButton is never called from
-/// Start.
+/// Builds a plus button on the native plugin when it starts.
 /// </summary>
 public class GooglePlus : MonoBehaviour {
 
@@ -15,7 +14,7 @@ public class GooglePlus : MonoBehaviour {
 
 
 	void Start () {
-
+		CreateGooglePlusButton();
 	}
 
 

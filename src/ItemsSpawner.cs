@@ -54,8 +54,8 @@ public class ItemsSpawner : MonoBehaviour {
 			return;
 		}
         
-        // The int range excludes its upper bound, so the last coin prefab is never picked.
-        int rand = Random.Range(0, coins.Length - 1);
+        // The int range excludes its upper bound, so every coin prefab can be picked.
+        int rand = Random.Range(0, coins.Length);
 
         Instantiate(coins[rand], transform.position, Quaternion.identity);
         StartCoroutine(SpawnDelay(1f));
