@@ -44,7 +44,8 @@ namespace UnityEngine
             this.name = name;
             asset = Engine.makingAssets;
             if (!asset) Engine.objects.Add(this);
-            transform = AddComponent<Transform>();
+            transform = new Transform { gameObject = this };
+            components.Add(transform);
         }
 
         public bool activeSelf { get { return activeField; } }
@@ -360,7 +361,11 @@ namespace UnityEngine
             return true;
         }
 
-        static void LogException(Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message); }
+        static void LogException(Exception e)
+        {
+            Debug.lines.Add(e.GetType().Name + ": " + e.Message);
+            Console.Error.WriteLine(e);
+        }
 
         internal static IEnumerable<GameObject> Subtree(GameObject g)
         {
