@@ -272,7 +272,7 @@ namespace UnityEngine
         {
             var ca = a.GetComponent<Collider2D>();
             var cb = b.GetComponent<Collider2D>();
-            if (ca == null || cb == null) return false;
+            if (ca == null || cb == null || !ca.enabled || !cb.enabled) return false;
             if (ca.isTrigger || cb.isTrigger) { a.SendMessage("OnTriggerEnter2D", cb); b.SendMessage("OnTriggerEnter2D", ca); }
             else { a.SendMessage("OnCollisionEnter2D", new Collision2D(b)); b.SendMessage("OnCollisionEnter2D", new Collision2D(a)); }
             return true;
