@@ -226,7 +226,8 @@ public static partial class Scenes
         var secret = Box<SecretBox>(box, 1f, 1f, true);
         box.AddComponent<MoveBackground>();
         secret.bgEffect = ClipEffect("bgEffect");
-        secret.gunEffect = new[] { "shotgun", "canon", "gatling", "raigun", "uzi", "jetpack" }.Select(n => ClipEffect("gunEffect_" + n)).ToArray();
+        // gunEffect[gunID - 1]: guns 1 to 5, then the heart past the last gun.
+        secret.gunEffect = new[] { "canon", "gatling", "raigun", "uzi", "jetpack", "heart" }.Select(n => ClipEffect("gunEffect_" + n)).ToArray();
         var electric = MakeTrap("electricTrap", false);
         var rotating = MakeTrap("rotateElectric", true);
         var dual = MakeDualTrap();
@@ -313,6 +314,7 @@ public static partial class Scenes
         var spawner = Make("ItemsSpawner");
         spawner.transform.position = new Vector3(10f, 2f, 0);
         var items = Box<ItemsSpawner>(spawner, 1f, 20f, true);
+        spawner.GetComponent<BoxCollider2D>().enabled = false;
         items.coins = coins;
         items.secretBox = box;
         items.delaySpawnBox = 15f;

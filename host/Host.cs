@@ -68,7 +68,7 @@ public static class Host
         var ga = Find(a);
         var gb = ga == null ? null : Find(b);
         if (gb == null) return;
-        if (!Engine.Contact(ga, gb)) Console.WriteLine("no collider on " + a + " or " + b);
+        if (!Engine.Contact(ga, gb)) Console.WriteLine("no contact: " + a + " or " + b + " has no enabled collider");
         Engine.Frame();
     }
 
