@@ -302,13 +302,11 @@ public class AN_PlusButton
 {
     public event Action ButtonClicked;
     int x, y;
-    public bool shown;
 
     public AN_PlusButton(string url, AN_PlusBtnSize size, AN_PlusBtnAnnotation annotation) { }
     public void SetPosition(int x, int y) { this.x = x; this.y = y; }
-    public void Show() { shown = true; Console.WriteLine("[plus button] shown at " + x + ", " + y); }
-    public void Hide() { shown = false; Console.WriteLine("[plus button] hidden"); }
-    public void Click() { ButtonClicked?.Invoke(); }
+    public void Show() { Console.WriteLine("[plus button] shown at " + x + ", " + y); }
+    public void Hide() { Console.WriteLine("[plus button] hidden"); }
 }
 
 public static class AndroidNativeUtility

@@ -5,20 +5,7 @@ using Xunit;
 
 public class EnemyTests : GameTest
 {
-    static GameManager Gm { get { return GameManager.gManager; } }
 
-    void StartRun()
-    {
-        Start();
-        Run("click MainMenu LoadGame", "wait 0.1");
-        Seen();
-    }
-
-    static GameObject First(string name) { return Engine.Active.FirstOrDefault(g => g.name == name); }
-    static GameObject Spawn(GameObject prefab, float x, float y)
-    {
-        return (GameObject)Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
-    }
     /// <summary>A bullet of gun 0 (shotgun) or 1 (canon) where it meets its target.</summary>
     static GameObject Shoot(float x, float y, int gun = 0)
     {

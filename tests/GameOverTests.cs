@@ -5,7 +5,6 @@ using Xunit;
 
 public class GameOverTests : GameTest
 {
-    static GameManager Gm { get { return GameManager.gManager; } }
 
     void DieInAPit(int coins, int best = 0)
     {

@@ -28,6 +28,21 @@ public abstract class GameTest
 
     protected static void Start() { Host.Start(null); }
 
+    /// <summary>Starts the game with the prefs set so far and a run from the menu.</summary>
+    protected void StartRun(float wait = 0.1f)
+    {
+        Start();
+        Run("click MainMenu LoadGame", "wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        Seen();
+    }
+
+    protected static GameManager Gm { get { return GameManager.gManager; } }
+    protected static GameObject First(string name) { return Engine.Active.FirstOrDefault(g => g.name == name); }
+    protected static GameObject Spawn(GameObject prefab, float x, float y)
+    {
+        return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
+    }
+
     protected static void Run(params string[] commands) { foreach (var c in commands) Host.Execute(c); }
 
     /// <summary>What the player has seen and heard since the last call.</summary>

@@ -4,15 +4,7 @@ using Xunit;
 
 public class HealthTests : GameTest
 {
-    static GameManager Gm { get { return GameManager.gManager; } }
     static Player P { get { return Player.player; } }
-
-    void StartRun()
-    {
-        Start();
-        Run("click MainMenu LoadGame", "wait 0.1");
-        Seen();
-    }
 
     [Fact]
     public void AHurtFlashesAndTakesAHeartAndTheLastKills()

@@ -5,22 +5,9 @@ using Xunit;
 
 public class ItemTests : GameTest
 {
-    static GameManager Gm { get { return GameManager.gManager; } }
     static Player P { get { return Player.player; } }
     static ItemsSpawner Items { get { return Get<ItemsSpawner>("ItemsSpawner"); } }
 
-    void StartRun()
-    {
-        Start();
-        Run("click MainMenu LoadGame", "wait 0.1");
-        Seen();
-    }
-
-    static GameObject First(string name) { return Engine.Active.FirstOrDefault(g => g.name == name); }
-    static GameObject Spawn(GameObject prefab, float x, float y)
-    {
-        return (GameObject)Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
-    }
 
     [Fact]
     public void CoinsComeEveryEightSecondsAndGiveOne()

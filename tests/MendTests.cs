@@ -7,17 +7,16 @@ using Xunit;
 
 public class MendTests : GameTest
 {
-    static void StartRun()
+    void StartMusicRun()
     {
         ObscuredPrefs.SetBool("MuteMusic", false);
-        Start();
-        Run("click MainMenu LoadGame");
+        StartRun(0f);
     }
 
     [Fact]
     public void EveryCoinPrefabCanBeSpawned()
     {
-        StartRun();
+        StartMusicRun();
         var spawner = Find("ItemsSpawner").GetComponent<ItemsSpawner>();
         for (int i = 0; i < 40; i++)
         {
@@ -31,7 +30,7 @@ public class MendTests : GameTest
     [Fact]
     public void TheFirstRunIsTheFourthSceneWithItsMusicAndZombies()
     {
-        StartRun();
+        StartMusicRun();
         Assert.Equal(3, GameManager.gManager.currentScene);
         Assert.NotNull(Find("bgMusic3"));
         Assert.Equal(0, ObscuredPrefs.GetInt("GroundID"));
@@ -48,7 +47,7 @@ public class MendTests : GameTest
     public void TheInterstitialHandlersGoWhenItCloses()
     {
         ObscuredPrefs.SetInt("ShowAds", 1);
-        StartRun();
+        StartMusicRun();
         Run("wait 1", "hit Player Deep", "wait 2.1", "click saveMePanel SetActiveGOPanel");
         Assert.Contains("[ad] interstitial", Seen());
         foreach (var name in new[] { "OnInterstitialLoaded", "OnInterstitialOpened", "OnInterstitialClosed" })

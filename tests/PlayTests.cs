@@ -6,23 +6,16 @@ using Xunit;
 public class PlayTests : GameTest
 {
     static Player P { get { return Player.player; } }
-    static GameManager Gm { get { return GameManager.gManager; } }
     static Rigidbody2D Body { get { return P.GetComponent<Rigidbody2D>(); } }
 
-    void StartRun(int gun = 0, bool muted = false)
+    void StartRun(int gun, bool muted = false)
     {
         ObscuredPrefs.SetInt("EquipedGun", gun);
         ObscuredPrefs.SetBool("MuteSound", muted);
-        Start();
-        Run("click MainMenu LoadGame", "wait 0.1");
-        Seen();
+        StartRun();
     }
 
     static int Count(string name) { return Engine.Active.Count(g => g.name == name); }
-    static GameObject Spawn(GameObject prefab, float x, float y)
-    {
-        return (GameObject)Object.Instantiate(prefab, new Vector3(x, y, 0), Quaternion.identity);
-    }
 
     [Fact]
     public void JumpOnlyFromTheGround()

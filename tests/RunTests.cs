@@ -6,16 +6,13 @@ using Xunit;
 
 public class RunTests : GameTest
 {
-    static GameManager Gm { get { return GameManager.gManager; } }
 
-    void StartRun(int groundId = -1, int coins = 0)
+    void StartRun(int groundId, int coins = 0)
     {
         ObscuredPrefs.SetInt("Coin", coins);
         if (groundId >= 0) ObscuredPrefs.SetInt("GroundID", groundId);
         ObscuredPrefs.SetBool("MuteMusic", false);
-        Start();
-        Run("click MainMenu LoadGame");
-        Seen();
+        base.StartRun(0f);
     }
 
     static int Count(string name) { return Engine.Active.Count(g => g.name == name); }
