@@ -464,7 +464,6 @@ public class GameManager : MonoBehaviour
             else
             {
                 nextScene = currentScene;
-                // GroundID already holds the next run's scene, so the continued one is the one before it.
                 currentScene = (nextScene + backGround.Length - 1) % backGround.Length;
                 ObscuredPrefs.SetInt("GroundID", nextScene);
             }
