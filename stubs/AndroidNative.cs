@@ -180,7 +180,6 @@ public class GoogleProductTemplate
 public class BillingResult
 {
     public int response;
-    public string message;
     public GooglePurchaseTemplate purchase;
     public bool isSuccess { get { return response == 0; } }
 }
@@ -207,17 +206,17 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     }
 
     public void addProduct(string SKU) { skus.Add(SKU); }
-    public void loadStore() { ActionBillingSetupFinished?.Invoke(new BillingResult { message = "billing set up" }); }
+    public void loadStore() { ActionBillingSetupFinished?.Invoke(new BillingResult()); }
 
     public void retrieveProducDetails()
     {
         inventory.products = skus.Select(s => new GoogleProductTemplate { SKU = s }).ToList();
-        ActionRetrieveProducsFinished?.Invoke(new BillingResult { message = "products retrieved" });
+        ActionRetrieveProducsFinished?.Invoke(new BillingResult());
     }
 
     public void purchase(string SKU)
     {
-        var result = new BillingResult { response = 1, message = "unpaid", purchase = new GooglePurchaseTemplate { SKU = SKU } };
+        var result = new BillingResult { response = 1, purchase = new GooglePurchaseTemplate { SKU = SKU } };
         if (paying) result.response = inventory.owned.Add(SKU) ? 0 : 7;
         ActionProductPurchased?.Invoke(result);
     }
