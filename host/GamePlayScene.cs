@@ -102,6 +102,7 @@ public static partial class Scenes
     static GameObject MakeGrounds(int scene)
     {
         var space = Seen(Make("space" + scene));
+        space.tag = "Ground";
         var s = Box<Space2>(space, 4f, 4f);
         space.AddComponent<MoveBackground>();
         var deep = Make("Deep", space.transform);
@@ -138,6 +139,7 @@ public static partial class Scenes
     static GameObject MakeBackground(string name)
     {
         var g = Seen(Make(name));
+        g.tag = "Ground";
         Box<Background>(g, 20f, 10f).backGround = g;
         g.AddComponent<MoveBackground>().deltaSpeed = -2f;
         return g;

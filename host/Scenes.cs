@@ -7,10 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
+    /// <summary>A new object; a child sits at its parent's place until it is given its own.</summary>
     static GameObject Make(string name, Transform parent = null, bool active = true)
     {
         var g = new GameObject(name);
-        if (parent != null) g.transform.parent = parent;
+        if (parent != null) { g.transform.position = parent.position; g.transform.parent = parent; }
         g.SetActive(active);
         return g;
     }

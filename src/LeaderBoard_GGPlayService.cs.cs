@@ -185,7 +185,7 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
                 break;
 
             case GP_ConnectionResultCode.TIMEOUT:
-                AndroidMessage.Create("Connection Response", "The client attempted to connect to the service with an invalid account name specified");
+                AndroidMessage.Create("Connection Response", "The timeout was exceeded while waiting for the connection to complete");
                 break;
 
         }

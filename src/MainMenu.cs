@@ -162,10 +162,10 @@ public class MainMenu : MonoBehaviour
 
     public void UnMuteSound()
     {
-        // Played unconditionally, since sound is being turned back on here.
-        SoundSystem.soundSystem.MakePressButton();
         buttonMuteSound.SetActive(false);
         ObscuredPrefs.SetBool("MuteSound", false);
+        // Played unconditionally, since sound is being turned back on here.
+        SoundSystem.soundSystem.MakePressButton();
     }
 
     public void UnMuteMusic()

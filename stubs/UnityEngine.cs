@@ -272,9 +272,17 @@ namespace UnityEngine
             var ca = a.GetComponent<Collider2D>();
             var cb = b.GetComponent<Collider2D>();
             if (ca == null || cb == null || !ca.enabled || !cb.enabled) return false;
-            if (ca.isTrigger || cb.isTrigger) { a.SendMessage("OnTriggerEnter2D", cb); b.SendMessage("OnTriggerEnter2D", ca); }
-            else { a.SendMessage("OnCollisionEnter2D", new Collision2D(b)); b.SendMessage("OnCollisionEnter2D", new Collision2D(a)); }
+            if (ca.isTrigger || cb.isTrigger) { Send(ca, "OnTriggerEnter2D", cb); Send(cb, "OnTriggerEnter2D", ca); }
+            else { Send(ca, "OnCollisionEnter2D", new Collision2D(b)); Send(cb, "OnCollisionEnter2D", new Collision2D(a)); }
             return true;
+        }
+
+        /// <summary>A contact's message goes to the collider's object and, where it is another, to its body's.</summary>
+        static void Send(Collider2D collider, string message, object value)
+        {
+            collider.gameObject.SendMessage(message, value);
+            var body = collider.GetComponentInParent<Rigidbody2D>();
+            if (body != null && body.gameObject != collider.gameObject) body.gameObject.SendMessage(message, value);
         }
 
         public static void Frame()

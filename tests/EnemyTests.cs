@@ -41,6 +41,23 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void AStompOnTheHeadKillsAZombieThatHasNotTouchedThePlayer()
+    {
+        StartRun();
+        var prefab = Get<SpawnZombieSky>("SpawnZombieSky").zombie[3];
+        var zombie = Spawn(prefab, 5f, 4f);
+        Run("wait 0.02", "hit Player zombieHead");
+        Assert.False(zombie);
+        Assert.Equal(5, Gm.coin);
+        Assert.Equal(1, Gm.killedCounter);
+        Assert.NotNull(First("blood(Clone)"));
+        var touched = Spawn(prefab, 5f, 4f);
+        Run("wait 0.02", "hit Player skyZombie3(Clone)", "hit Player zombieHead");
+        Assert.True(touched);
+        Assert.Equal(1, Gm.killedCounter);
+    }
+
+    [Fact]
     public void LandZombiesStandOnTheGround()
     {
         StartRun();

@@ -127,6 +127,7 @@ public class ItemTests : GameTest
         for (int i = 0; i < 40 && trap == null; i++) { Run("wait 0.5"); trap = First("GroundTrap"); }
         Assert.NotNull(trap);
         Assert.True(trap.transform.position.x >= 7.5f - 3.1f * 0.5f);
+        Assert.Equal(trap.transform.parent.position, trap.transform.position);
         Assert.False(Gm.enableTrap);
         Run("hit Player GroundTrap");
         Assert.Equal(2, Gm.heathValue);

@@ -27,9 +27,9 @@ public class MenuTests : GameTest
     [Fact]
     public void FailedSignInWritesItsMessage()
     {
-        GooglePlayConnection.nextResult = GP_ConnectionResultCode.NETWORK_ERROR;
+        GooglePlayConnection.nextResult = GP_ConnectionResultCode.TIMEOUT;
         Start();
-        Assert.Contains("[message] Connection Response: A network error occurred", Seen());
+        Assert.Contains("[message] Connection Response: The timeout was exceeded while waiting for the connection to complete", Seen());
         Assert.NotEqual(GPConnectionState.STATE_CONNECTED, GooglePlayConnection.state);
     }
 
@@ -48,7 +48,7 @@ public class MenuTests : GameTest
         Assert.False(ObscuredPrefs.GetBool("MuteSound"));
         Assert.True(ObscuredPrefs.GetBool("MuteMusic"));
         Assert.Null(Find("buttonMuteSound"));
-        Assert.Equal(1, Seen().Split("♪ pressButton").Length - 1);
+        Assert.Equal(2, Seen().Split("♪ pressButton").Length - 1);
     }
 
     [Fact]

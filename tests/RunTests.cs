@@ -80,6 +80,7 @@ public class RunTests : GameTest
         Assert.Equal(2, Gm.currentScene);
         Assert.Equal(1, Count("ground2(Clone)"));
         Assert.Equal(1, Count("backGround2(Clone)"));
+        Assert.DoesNotContain(Engine.Active, g => new[] { "backGround1", "ground1", "space1" }.Any(g.name.StartsWith));
         Assert.NotNull(Find("bgMusic2"));
         Assert.False(Gm.gonnaChange);
     }
@@ -108,13 +109,13 @@ public class RunTests : GameTest
         Assert.Equal(1, Count("space0(Clone)"));
         Assert.True(Engine.Active.Count(g => g.name.StartsWith("backGround0")) >= 2);
         Run("wait 3");
-        Assert.Equal(2, Engine.Active.Count(g => g.tag == "Ground"));
+        Assert.Equal(2, Engine.Active.Count(g => g.GetComponent<Ground>() != null));
         Run("wait 4");
         Assert.False(first);
         Gm.gonnaChange = true;
-        var before = Engine.Active.Where(g => g.tag == "Ground").ToList();
+        var before = Engine.Active.Where(g => g.GetComponent<Ground>() != null).ToList();
         Run("wait 8");
-        var middle = Engine.Active.Where(g => g.tag == "Ground" && !before.Contains(g)).ToList();
+        var middle = Engine.Active.Where(g => g.GetComponent<Ground>() != null && !before.Contains(g)).ToList();
         Assert.NotEmpty(middle);
         Assert.All(middle, g => { Assert.Equal("ground0(Clone)", g.name); Assert.Equal(-4.5f, g.transform.position.y); });
         Assert.True(firstBackground);
