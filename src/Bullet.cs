@@ -47,7 +47,9 @@ public class Bullet : MonoBehaviour {
 		if(col.gameObject.tag == "Zombie"){
 			try {
 				Instantiate(effect, col.transform.position, Quaternion.identity);
-				AudioSource.PlayClipAtPoint(explosionSound, transBullet.position);
+				if(!CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("MuteSound")){
+					AudioSource.PlayClipAtPoint(explosionSound, transBullet.position);
+				}
 			} catch {
 				
 			}

@@ -36,8 +36,12 @@ public class CameraVibrator : MonoBehaviour {
         amplitude = amplitudeMax;
         phase = phaseInitial;
         
-        // The rest height is whatever y the camera has when this is called.
-        originalY = camera.transform.position.y;
+        // The rest height is the camera's y when no shake is running; a shake still running
+        // (Update still enabled) keeps its own.
+        if (!enabled)
+        {
+            originalY = camera.transform.position.y;
+        }
         
         // Re-enables Update, which switches itself off once the amplitude reaches zero.
         enabled = true;

@@ -426,9 +426,9 @@ public class GameManager : MonoBehaviour
             return;
         }
         Instantiate(flappyBird, new Vector3(transform.position.x, UnityEngine.Random.Range(-1f, 2f), 0f), Quaternion.identity);
-        // Birds come more often as speed rises: at speed 3 every 7 seconds. Speeds of 10 or more
-        // give a delay of zero or less.
-        Invoke("InitBird", 10f - gameSpeed);
+        // Birds come more often as speed rises: at speed 3 every 7 seconds, and from speed 9 on
+        // every second.
+        Invoke("InitBird", Mathf.Max(1f, 10f - gameSpeed));
     }
 
     void CallUFO()

@@ -47,7 +47,7 @@ public class Gun : MonoBehaviour {
     }
 	
 	void Start () {
-		ShowBulletCount(30);
+		ShowBulletCount(bulletCount);
 		
         try {
             player.flyable = flyAble;

@@ -41,7 +41,11 @@ public class LeaderBoard_GGPlayService : MonoBehaviour
 
     void OnDestroy()
     {
-
+        GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
+        GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
+        GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
+        GooglePlayManager.ActionScoreSubmited -= OnScoreSubmited;
+        GooglePlayManager.ActionScoreRequestReceived -= OnScoreUpdated;
     }
 
     /// <summary>

@@ -203,7 +203,7 @@ public class MainMenu : MonoBehaviour
             {
                 textHightscore.text = "0" + highScore;
             }
-            else if (highScore >= 10000 && highScore < 100000)
+            else if (highScore >= 10000)
             {
                 textHightscore.text = highScore.ToString();
             }

@@ -79,7 +79,7 @@ public class PhanLuc : MonoBehaviour {
 			effect.SetActive(false);
 			return;
 		}
-		if(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("MuteSound")==false || gameManager.gameOver)
+		if(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("MuteSound")==false && !GameManager.gManager.gameOver)
 		{
 			JetpackSound.SetActive(true);
 		}

@@ -172,5 +172,6 @@ public class ZombieMoving : MonoBehaviour {
 	
 	void EnableShadow(){
 		shadow.SetActive(true);
+		showShadow = true;
 	}
 }

@@ -69,6 +69,7 @@ namespace UnityEngine
     {
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Cos(float f) { return (float)Math.Cos(f); }
+        public static float Max(float a, float b) { return a > b ? a : b; }
     }
 
     public static class Random
