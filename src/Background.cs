@@ -11,7 +11,7 @@ public class Background : MonoBehaviour {
 		transBack = GetComponent<Transform>();
 		// The 0.2 trimmed from the width makes each next piece overlap the last slightly, so no
 		// gap shows.
-		size = ((BoxCollider2D) GetComponent<BoxCollider2D>()).bounds.size.x - 0.2f;
+		size = GetComponent<BoxCollider2D>().bounds.size.x - 0.2f;
 	}
 	
 	// Use this for initialization
@@ -23,7 +23,7 @@ public class Background : MonoBehaviour {
 	void OnBecameVisible(){
 		if(!inited){
 			// Each piece spawns its successor once, the first time it is seen.
-			Instantiate(backGround, new Vector3(transBack.position.x * 1 + 1 * size, transBack.position.y, 0f), Quaternion.identity);
+			Instantiate(backGround, new Vector3(transBack.position.x + size, transBack.position.y, 0f), Quaternion.identity);
 			inited = true;
 		}
 	}

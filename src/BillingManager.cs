@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class BillingManager : MonoBehaviour {
@@ -20,10 +19,6 @@ public class BillingManager : MonoBehaviour {
 	
 	private static bool _isInited = false;
 	
-	static Dictionary<string, int> ob; 
-
-	static Dictionary<string, int> oc;
-
 	public static void init() {
 		if(ListnersAdded) {
 			return;

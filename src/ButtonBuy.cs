@@ -23,7 +23,7 @@ public class ButtonBuy : MonoBehaviour {
 			GetComponent<Image>().color = Color.white;
 	}
 	public void BuyGun () {
-		AndroidGoogleAnalytics.instance.SendEvent(("Shop Button"), ("Click"),("Buy button"));
+		AndroidGoogleAnalytics.instance.SendEvent("Shop Button", "Click", "Buy button");
 		// Ownership is the presence of the "Own"+ID key; the stored string value is never read.
 		if(!CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.HasKey("Own"+receivedID)){
 			currentGold = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Coin");

@@ -53,7 +53,7 @@ public class ButtonEquip : MonoBehaviour {
 	}
 
 	public void EquipGun () {
-		AndroidGoogleAnalytics.instance.SendEvent(("Shop Button"), ("Click"),("Equip button"));
+		AndroidGoogleAnalytics.instance.SendEvent("Shop Button", "Click", "Equip button");
 		// The sound plays even when the gun isn't owned and nothing changes.
 		if(!CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool("MuteSound"))
 			AudioSource.PlayClipAtPoint(equipSound, transform.position);

@@ -26,7 +26,7 @@ public class ElectricTrap : MonoBehaviour {
 		gameManager = GameManager.gManager;
 		
 		// The target is 20 units left at the same height.
-		dir = new Vector3(transTrap.position.x * 1 - 20, transTrap.position.y, transTrap.position.z);
+		dir = new Vector3(transTrap.position.x - 20, transTrap.position.y, transTrap.position.z);
 		
 		float angle = Random.Range(0, 360);
 		transTrap.rotation = Quaternion.Euler(new Vector3(0, 0, angle));		

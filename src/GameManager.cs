@@ -189,10 +189,9 @@ public class GameManager : MonoBehaviour
 
 
         //save highscore
-        if (timeSurvive > CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("LongestTimeSurvive"))
+        if (timeSurvive > ObscuredPrefs.GetInt("LongestTimeSurvive"))
         {
-            CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("LongestTimeSurvive",
-                                                                   timeSurvive);
+            ObscuredPrefs.SetInt("LongestTimeSurvive", timeSurvive);
         }
 
         try

@@ -5,8 +5,6 @@ using UnityEngine;
 /// </summary>
 public class ReporterGUI : MonoBehaviour {
 	private Reporter reporter;
-	public ReporterGUI() {
-	}
 	void Awake() {
 		reporter = gameObject.GetComponent<Reporter>();
 	}

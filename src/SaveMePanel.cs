@@ -42,7 +42,7 @@ public class SaveMePanel : MonoBehaviour {
 	}
 
 	public void SaveMe () {
-		AndroidGoogleAnalytics.instance.SendEvent(("Gameplay Button"), ("Click"),("Save Me button"));
+		AndroidGoogleAnalytics.instance.SendEvent("Gameplay Button", "Click", "Save Me button");
 		// Too few coins makes the button do nothing.
 		if(CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetInt("Coin") < saveMeCost)
 			return;
